@@ -1,0 +1,98 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using PeltaVo;
+
+using Newtonsoft.Json;
+using BestHTTP;
+
+/// <summary>
+/// Server config as raw strings. It stays empty until the request succeeds, so reads before then
+/// throw KeyNotFoundException.
+/// </summary>
+public static class GameDatabase
+{
+    /// <summary>
+    /// Starting with a no-op delegate means invoking it never meets null.
+    /// </summary>
+    public static Action<Dictionary<string, string>> OnDatabaseLoaded = d => { };
+
+    private static Dictionary<string, string> gameData = new Dictionary<string, string>();
+    public static bool HasLoaded = false;
+
+    
+
+
+    public static bool IsCompatible(string myVersion, string otherVersion)
+    {
+        string groups = GetGameData("COMPATIBILITY_GROUPS");
+        // Both versions must appear as substrings of the same '_'-separated group.
+        string[] compat = groups.Split('_');
+        foreach (var s in compat)
+        {
+            if (s.Contains(myVersion) && s.Contains(otherVersion))
+            {
+                return true;
+            }
+        }
+
+        Debug.Log(myVersion + " not compatible with " + otherVersion);
+        return false;
+    }
+
+    public static void UpdateGameDataFromLogin(bool startup = false)
+    {
+        string path = "https://api.game-backend.example/" + "game/configs/all";
+        PeltaVo.GameDatabase.Get(path, (req, resp) =>
+        {
+            if (req.Exception == null)
+            {
+                if (resp.Message == "OK")
+                {
+                    Debug.Log("Get Game Database Successful! " + resp.DataAsText);
+                    // The whole dictionary is replaced, so keys missing from the response
+                    // disappear.
+                    gameData = JsonConvert.DeserializeObject<Dictionary<string, string>>(resp.DataAsText);
+
+                    if(startup)
+                    { 
+                         // The version check runs before the loaded subscribers are notified.
+                         LoginSceneController.Instance.CheckVersion();
+                    }
+
+                    OnDatabaseLoaded(gameData);
+
+                }
+                else
+                {
+                    var error = JsonConvert.DeserializeObject<ErrorResponse>(resp.DataAsText);
+                    if (!string.IsNullOrEmpty(error.errorMessage))
+                    {
+                        string errorMessage = error.errorMessage;
+                        Debug.Log("Get All Game Data Failed! " + errorMessage);
+                        UINotification.Add(errorMessage, Color.red);
+                    }
+                }
+            }
+            else
+            {
+                if(!string.IsNullOrEmpty(req.Exception.Message))
+                {
+                    var errorMessage = req.Exception.Message;
+                    UINotification.Add(errorMessage, Color.red);
+                }
+            }
+        });
+    }
+
+    public static string GetGameData(string id)
+    {
+        // An unknown id throws KeyNotFoundException. Callers rely on catching it.
+        return gameData[id];
+    }
+
+    public static Dictionary<string, string> GetAllGameData()
+    {
+        return gameData;
+    }
+}
