@@ -110,12 +110,19 @@ public class ChestPreview3D : MonoBehaviour
     
     public void ResetChestPreview()
     {
-        
+        foreach (var model in _storeChestModels)
+        {
+            model.SetActive(false);
+        }
+        foreach (var model in _battlePackModels)
+        {
+            model.SetActive(false);
+        }
     }
 
     public void PlayUnlockedAnim()
     {
-        
+        anims[selectedModel].SetTrigger("unlock");
     }
 
     /// <summary>

@@ -20,6 +20,14 @@ public static class GameDatabase
     private static Dictionary<string, string> gameData = new Dictionary<string, string>();
     public static bool HasLoaded = false;
 
+    /// <summary>
+    /// Backend address, set by GAME_BACKEND_URL when a run points it elsewhere.
+    /// </summary>
+    private static string BackendUrl
+    {
+        get { return Environment.GetEnvironmentVariable("GAME_BACKEND_URL") ?? "https://api.game-backend.example/"; }
+    }
+
     
 
 
@@ -42,7 +50,7 @@ public static class GameDatabase
 
     public static void UpdateGameDataFromLogin(bool startup = false)
     {
-        string path = "https://api.game-backend.example/" + "game/configs/all";
+        string path = BackendUrl + "game/configs/all";
         PeltaVo.GameDatabase.Get(path, (req, resp) =>
         {
             if (req.Exception == null)
@@ -53,6 +61,7 @@ public static class GameDatabase
                     // The whole dictionary is replaced, so keys missing from the response
                     // disappear.
                     gameData = JsonConvert.DeserializeObject<Dictionary<string, string>>(resp.DataAsText);
+                    HasLoaded = true;
 
                     if(startup)
                     { 

@@ -39,7 +39,7 @@ public class GoogleAnalyticsTracking : MonoBehaviour
 
 	public static void LogEvent(string name)
 	{
-		googleAnalytics.LogScreen(name);
+		googleAnalytics.LogEvent(name);
 	}
 
 

@@ -166,6 +166,7 @@ public class UIItemUpgradeDetails : MonoBehaviour
 
     public void OnBack()
     {
+        gameObject.SetActive(false);
     }
 
     public void OnUpgrade()
@@ -175,5 +176,13 @@ public class UIItemUpgradeDetails : MonoBehaviour
 
     public void UpgradeItem()
     {
+        if (!HeroInventory.Instance().UpgradeItem(_currentItem))
+        {
+            _noGoldDialog.Show();
+        }
+        else
+        {
+            OnBack();
+        }
     }
 }

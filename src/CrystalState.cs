@@ -1,0 +1,6 @@
+public enum CrystalState
+{
+    Loading,
+    Ready,
+    Standby
+}

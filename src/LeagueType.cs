@@ -1,0 +1,12 @@
+public enum LeagueType
+{
+    BRONZE,
+    SILVER,
+    GOLD,
+    SAPPHIRE,
+    EMERALD,
+    RUBY,
+    DIAMOND,
+    MYSTIC,
+    ONYX
+}

@@ -1,0 +1,30 @@
+using UnityEngine;
+
+/// <summary>
+/// Login scene: fetches the game config and checks that this build is still compatible.
+/// </summary>
+public class LoginSceneController : MonoBehaviour
+{
+    public static LoginSceneController Instance;
+
+    public bool isVersionCompatible;
+
+    void Awake()
+    {
+        Instance = this;
+    }
+
+    void Start()
+    {
+        GameDatabase.UpdateGameDataFromLogin(true);
+    }
+
+    public void CheckVersion()
+    {
+        isVersionCompatible = GameDatabase.IsCompatible(Application.version, Application.version);
+        if (!isVersionCompatible)
+        {
+            UINotification.Add(TranslationEngine.Instance.Trans["Please update the game to play online."], Color.red);
+        }
+    }
+}

@@ -1,0 +1,5 @@
+public class MeleeHero : Hero
+{
+    public float attackRadius = 2f;
+    public float moveSpeed = 1f;
+}

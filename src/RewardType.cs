@@ -1,0 +1,13 @@
+public enum RewardType
+{
+    GoldenChest,
+    DiamondChest,
+    DragonboneChest,
+    Achievement,
+    DailyChest,
+    FreeChest,
+    BattlePackCommon,
+    BattlePackRare,
+    BattlePackEpic,
+    BattlePackElite
+}
