@@ -57,7 +57,6 @@ public class Character : Photon.MonoBehaviour
             characterAnimator = GetComponent<Animator>();
         }
         SetupUIPanel(characterName);
-        CurrentHealth = maxHealth;
         if (AIPlayerManager.Instance)
         {
             AIPlayerManager.Instance.AddCharacter(this);
@@ -67,6 +66,7 @@ public class Character : Photon.MonoBehaviour
         {
             UpdateGameData();
         }
+        CurrentHealth = maxHealth;
     }
 
     private void OnGameDataLoaded(Dictionary<string, string> data)

@@ -1,0 +1,68 @@
+using System;
+using System.Linq;
+using GameBackend;
+using PunTeams;
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+using Object = UnityEngine.Object;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Builds scene objects as the host would, inactive until the test turns them on.
+/// </summary>
+static class Scene
+{
+    static readonly GameBackendServer backend = new GameBackendServer();
+
+    public static GameObject Make(string name, Vector3 position = default, Transform parent = null)
+    {
+        var go = new GameObject(name);
+        go.SetActive(false);
+        go.transform.position = position;
+        go.transform.SetParent(parent);
+        return go;
+    }
+
+    public static T Ui<T>(string name) where T : Component => new GameObject(name).AddComponent<T>();
+
+    public static T Find<T>(string name) where T : Component => Object.FindObjectsOfType<T>().First(c => c.name == name);
+
+    /// <summary>A fresh scene with the match's managers, the config loaded from the backend stand-in.</summary>
+    public static GameObject Managers()
+    {
+        Host.Reset();
+        Environment.SetEnvironmentVariable("GAME_BACKEND_URL", backend.Url);
+        GameDatabase.UpdateGameDataFromLogin();
+        var managers = Make("Managers");
+        managers.AddComponent<GameManager>();
+        managers.AddComponent<AIPlayerManager>();
+        managers.AddComponent<GameTypeManager>().GameType = GameType.OMT;
+        managers.AddComponent<WaypointMap>();
+        managers.AddComponent<SoundManager>();
+        managers.AddComponent<TelegraphManager>();
+        managers.AddComponent<UIInGameAnnouncement>().Set("_text", Ui<TextMeshProUGUI>("Announcement"));
+        var ui = managers.AddComponent<UIManager>().Set("buttons", new[] { new GameObject("Attack") }).Set("joysticks", new[] { new GameObject("Move") });
+        ui.ultimateButton = new GameObject("Ultimate").AddComponent<UltimateButton>().Set("_fill", Ui<Image>("UltimateFill"));
+        managers.SetActive(true);
+        return managers;
+    }
+
+    public static Barbarian Hero(Team team, int id, Vector3 position = default, bool bot = false)
+    {
+        var go = Make(team + " hero " + id, position);
+        go.tag = "Player";
+        go.layer = LayerMask.NameToLayer("Player");
+        go.AddComponent<CapsuleCollider>();
+        go.AddComponent<PhotonView>();
+        go.AddComponent<Animator>();
+        var hero = go.AddComponent<Barbarian>().Set("characterName", team + " " + id);
+        hero.team = team;
+        hero.playerID = id;
+        hero.isBot = bot;
+        go.SetActive(true);
+        return hero;
+    }
+}
