@@ -15,7 +15,7 @@ using Object = UnityEngine.Object;
 /// </summary>
 static class Scene
 {
-    static readonly GameBackendServer backend = new GameBackendServer();
+    public static readonly GameBackendServer Backend = new GameBackendServer();
 
     public static GameObject Make(string name, Vector3 position = default, Transform parent = null)
     {
@@ -34,7 +34,7 @@ static class Scene
     public static GameObject Managers()
     {
         Host.Reset();
-        Environment.SetEnvironmentVariable("GAME_BACKEND_URL", backend.Url);
+        Environment.SetEnvironmentVariable("GAME_BACKEND_URL", Backend.Url);
         GameDatabase.UpdateGameDataFromLogin();
         var managers = Make("Managers");
         managers.AddComponent<GameManager>();
