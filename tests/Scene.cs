@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Reflection;
 using GameBackend;
 using PunTeams;
 using TMPro;
@@ -27,6 +28,25 @@ static class Scene
     }
 
     public static T Ui<T>(string name) where T : Component => new GameObject(name).AddComponent<T>();
+
+    /// <summary>Gives each empty serialized object field its own new object, and each array nine, as the scene file would.</summary>
+    public static T Wire<T>(this T component) where T : Component
+    {
+        for (var t = component.GetType(); t != typeof(MonoBehaviour); t = t.BaseType)
+            foreach (var field in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+            {
+                var type = field.FieldType.IsArray ? field.FieldType.GetElementType() : field.FieldType;
+                if (!typeof(Object).IsAssignableFrom(type) || field.GetValue(component) is Object || field.GetValue(component) is Array { Length: > 0 }) continue;
+                Func<int, object> make = i => type == typeof(Sprite) ? new Sprite()
+                    : type == typeof(GameObject) ? new GameObject(field.Name + i)
+                    : typeof(Component).IsAssignableFrom(type) ? new GameObject(field.Name + i).AddComponent(type) : null;
+                if (!field.FieldType.IsArray) { field.SetValue(component, make(0)); continue; }
+                var array = Array.CreateInstance(type, 9);
+                for (int i = 0; i < 9; i++) array.SetValue(make(i), i);
+                field.SetValue(component, array);
+            }
+        return component;
+    }
 
     public static T Find<T>(string name) where T : Component => Object.FindObjectsOfType<T>().First(c => c.name == name);
 
