@@ -24,9 +24,6 @@ public class HeroScreenTests
         return HeroInventory.Instance().GetAllHeroCards(0);
     }
 
-    static T Field<T>(object owner, string field) =>
-        (T)owner.GetType().GetField(field, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(owner);
-
     static UIItemButton ItemButton(Card card)
     {
         var button = Make("Item").AddComponent<UIItemButton>().Wire();

@@ -48,6 +48,10 @@ static class Scene
         return component;
     }
 
+    /// <summary>A private field, as the scene's wiring or the engine sees it.</summary>
+    public static T Field<T>(object owner, string field) =>
+        (T)owner.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
+
     public static T Find<T>(string name) where T : Component => Object.FindObjectsOfType<T>().First(c => c.name == name);
 
     /// <summary>A fresh scene with the match's managers, the config loaded from the backend stand-in.</summary>
