@@ -23,6 +23,12 @@ public class GoogleAnalyticsTracking : MonoBehaviour
 	[SerializeField] public static GoogleAnalyticsV4 googleAnalytics;
 
 
+	private void Awake()
+	{
+		googleAnalytics = FindObjectOfType<GoogleAnalyticsV4>();
+	}
+
+
 	// Use this for initialization
 	private void Start()
 	{
@@ -39,7 +45,7 @@ public class GoogleAnalyticsTracking : MonoBehaviour
 
 	public static void LogEvent(string name)
 	{
-		googleAnalytics.LogEvent(name);
+		googleAnalytics.LogScreen(name);
 	}
 
 

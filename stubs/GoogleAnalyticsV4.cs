@@ -1,5 +1,5 @@
 // Stand-in for the Google Analytics v4 plug-in: not its maker's code. Nothing is sent; it records the
-// session and the screens and events logged.
+// session and the screens logged.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -7,9 +7,7 @@ public class GoogleAnalyticsV4 : MonoBehaviour
 {
     public bool sessionStarted;
     public readonly List<string> screens = new List<string>();
-    public readonly List<string> events = new List<string>();
 
     public void StartSession() => sessionStarted = true;
     public void LogScreen(string title) => screens.Add(title);
-    public void LogEvent(string eventName) => events.Add(eventName);
 }

@@ -35,19 +35,18 @@ public class StartupTests
     }
 
     [Fact]
-    public void AnalyticsSessionStartsAndLogsReachTheService()
+    public void AnalyticsTrackingFindsThePluginStartsTheSessionAndSendsNamesAsScreens()
     {
         Host.Reset();
+        GoogleAnalyticsTracking.googleAnalytics = null;
         var go = Scene.Make("Analytics");
         var service = go.AddComponent<GoogleAnalyticsV4>();
-        GoogleAnalyticsTracking.googleAnalytics = service;
         go.AddComponent<GoogleAnalyticsTracking>();
         go.SetActive(true);
         Host.Step();
         GoogleAnalyticsTracking.LogScreen("Lobby");
         GoogleAnalyticsTracking.LogEvent("MatchStarted");
         Assert.True(service.sessionStarted);
-        Assert.Equal(new[] { "Lobby" }, service.screens);
-        Assert.Equal(new[] { "MatchStarted" }, service.events);
+        Assert.Equal(new[] { "Lobby", "MatchStarted" }, service.screens);
     }
 }
