@@ -17,11 +17,12 @@ public class RewardUnlockDialog : MonoBehaviour
         _expText.text = exp.ToString();
         _coinsText.text = coins.ToString();
         _rubiesText.text = rubies.ToString();
-        _cardsText.text = cards == null || cardIds == null ? "" : string.Join(", ", cardIds.Zip(cards, (id, count) => id + " x" + count));
+        var given = cards == null || cardIds == null ? Enumerable.Empty<string>() : cardIds.Zip(cards, (id, count) => id + " x" + count);
         if (obtainables != null)
         {
-            _cardsText.text += string.Concat(obtainables.Select(o => ", " + o.name + " x" + o.amount));
+            given = given.Concat(obtainables.Select(o => o.name + " x" + o.amount));
         }
+        _cardsText.text = string.Join(", ", given);
     }
 
     public void Show(bool show)

@@ -14,6 +14,7 @@ public class RewardsWindow : MonoBehaviour
     [SerializeField] private OpenChestAnim _openChestAnim;
     [SerializeField] private GameObject _openChestParticle;
     public bool isOpeningChest;
+    private bool _isOpeningInPreview;
 
     void Awake()
     {
@@ -50,18 +51,23 @@ public class RewardsWindow : MonoBehaviour
     public void OpenChest(RewardType type)
     {
         isOpeningChest = true;
+        _isOpeningInPreview = true;
         _chestPreview.SetRewardModel(type);
         _chestPreview.PlayUnlockedAnim();
         _chestPreview.PlayOpenAnim();
     }
 
     /// <summary>
-    /// What the opened chest gave, as the backend answers.
+    /// What the opened chest gave, as the backend answers; it goes only to what is opening the chest.
     /// </summary>
     public void UnlockChest(int expGiven, int coinsGiven, int rubiesGiven, int[] cardGiven, string[] cardIdGiven, Obtainables[] obtainables)
     {
-        OnUnlockChest(expGiven, coinsGiven, rubiesGiven, cardGiven, cardIdGiven, obtainables);
-        if (_openChestAnim && _openChestAnim.isActiveAndEnabled)
+        if (_isOpeningInPreview)
+        {
+            _isOpeningInPreview = false;
+            OnUnlockChest(expGiven, coinsGiven, rubiesGiven, cardGiven, cardIdGiven, obtainables);
+        }
+        else if (_openChestAnim && _openChestAnim.isActiveAndEnabled)
         {
             _openChestAnim.OnUnlockChest(expGiven, coinsGiven, rubiesGiven);
         }

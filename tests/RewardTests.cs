@@ -59,6 +59,8 @@ public class RewardTests
         Assert.False(window.isOpeningChest);
         Assert.Equal("100", Field<Text>(preview.unlockDialog, "_coinsText").text);
         Assert.Equal("card7 x2, Gem x3", Field<Text>(preview.unlockDialog, "_cardsText").text);
+        preview.unlockDialog.SetData(0, 0, 0, null, null, new[] { new Obtainables { name = "Gem", amount = 3 } });
+        Assert.Equal("Gem x3", Field<Text>(preview.unlockDialog, "_cardsText").text);
     }
 
     [Fact]
@@ -87,5 +89,11 @@ public class RewardTests
         Assert.Equal("12", Field<Text>(dialog, "_rubiesText").text);
         Assert.False(animator.GetBool("play"));
         Assert.False(window.isOpeningChest);
+        Assert.Equal("", Field<Text>(preview.unlockDialog, "_expText").text);
+
+        window.OpenChest(RewardType.GoldenChest);
+        window.UnlockChest(7, 0, 0, null, null, null);
+        Assert.Equal("7", Field<Text>(preview.unlockDialog, "_expText").text);
+        Assert.Equal("80", Field<Text>(dialog, "_expText").text);
     }
 }
