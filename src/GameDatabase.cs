@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using PeltaVo;
 
@@ -90,6 +91,31 @@ public static class GameDatabase
                     var errorMessage = req.Exception.Message;
                     UINotification.Add(errorMessage, Color.red);
                 }
+            }
+        });
+    }
+
+    /// <summary>
+    /// The player's gold and cards; each hero the cards are bound to gets them in HeroInventory.
+    /// </summary>
+    public static void UpdatePlayerDataFromLogin()
+    {
+        PeltaVo.GameDatabase.Get(BackendUrl + "player/data", (req, resp) =>
+        {
+            if (req.Exception != null || resp.Message != "OK")
+            {
+                string errorMessage = req.Exception != null ? req.Exception.Message : JsonConvert.DeserializeObject<ErrorResponse>(resp.DataAsText).errorMessage;
+                if (!string.IsNullOrEmpty(errorMessage))
+                {
+                    UINotification.Add(errorMessage, Color.red);
+                }
+                return;
+            }
+            var player = JsonConvert.DeserializeObject<PlayerDataResponse>(resp.DataAsText);
+            HeroInventory.Instance().gold = player.gold;
+            foreach (int heroId in player.cards.Select(c => c.heroBindId).Distinct())
+            {
+                HeroInventory.Instance().SetCards(heroId, player.cards);
             }
         });
     }

@@ -67,12 +67,19 @@ public class HeroInventory
     }
 
     /// <summary>
-    /// The card takes the place of the equipped item of its category.
+    /// The card takes the place of the equipped item of its category, or joins them when none is.
     /// </summary>
     public void EquipItem(Card card)
     {
-        Equipped.ItemCards.RemoveAll(c => c.attachedItem.gameData.categoryId == card.attachedItem.gameData.categoryId);
-        Equipped.ItemCards.Insert(0, card);
+        int index = Equipped.ItemCards.FindIndex(c => c.attachedItem.gameData.categoryId == card.attachedItem.gameData.categoryId);
+        if (index >= 0)
+        {
+            Equipped.ItemCards[index] = card;
+        }
+        else
+        {
+            Equipped.ItemCards.Add(card);
+        }
     }
 
     public bool Spend(int amount)
@@ -87,11 +94,12 @@ public class HeroInventory
 
     /// <summary>
     /// Turns the card holding the item into its next item for that item's upgrade cost; false without
-    /// enough gold.
+    /// enough gold. The worn copy and the hero's weapon lists follow the card.
     /// </summary>
     public bool UpgradeItem(Item item)
     {
-        Card card = GetAllHeroCards(HeroData.Instance.classId).Cards.Find(c => c.attachedItem == item);
+        HeroCards heroCards = GetAllHeroCards(HeroData.Instance.classId);
+        Card card = heroCards.Cards.Find(c => c.attachedItem == item);
         if (card == null || item.nextItem == null || !Spend(item.nextItem.merchandiseData.upgradeCost))
         {
             return false;
@@ -100,11 +108,17 @@ public class HeroInventory
         card.attachmentId = item.nextItem.gameData.itemId;
         card.level++;
         card.count -= card.upgradeCount;
+        int worn = Equipped.ItemCards.FindIndex(c => c.cardId == card.cardId);
+        if (worn >= 0)
+        {
+            Equipped.ItemCards[worn] = card;
+        }
+        heroCards.SetCardData();
         return true;
     }
 
     /// <summary>
-    /// Raises a skill card one level for its cost; false without enough gold.
+    /// Raises a skill card one level for its cost and copies; false without enough gold.
     /// </summary>
     public bool PurchaseSkill(Card card)
     {
@@ -113,6 +127,7 @@ public class HeroInventory
             return false;
         }
         card.level++;
+        card.count -= card.upgradeCount;
         return true;
     }
 }

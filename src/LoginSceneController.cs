@@ -1,7 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Login scene: fetches the game config and checks that this build is still compatible.
+/// Login scene: fetches the game config, checks that this build is still compatible, then fetches the
+/// player's data.
 /// </summary>
 public class LoginSceneController : MonoBehaviour
 {
@@ -17,6 +18,7 @@ public class LoginSceneController : MonoBehaviour
     void Start()
     {
         GameDatabase.UpdateGameDataFromLogin(true);
+        GameDatabase.UpdatePlayerDataFromLogin();
     }
 
     public void CheckVersion()

@@ -9,6 +9,16 @@ public class UIItemButton : MonoBehaviour
     public bool isRequesting;
     [SerializeField] private UIItemDetails _itemDetails;
     [SerializeField] private UIItemUpgradeDetails _upgradeDetails;
+    [SerializeField] private ItemSelectPopup _selectPopup;
+
+    /// <summary>
+    /// Opens the popup for this button's item.
+    /// </summary>
+    public void OnClick()
+    {
+        _selectPopup.gameObject.SetActive(true);
+        _selectPopup.SetData(this, card.attachedItem);
+    }
 
     public void OnInfo()
     {

@@ -9,6 +9,16 @@ public class UISkillButton : MonoBehaviour
     public bool isRequesting;
     [SerializeField] private GameObject _infoPanel;
     [SerializeField] private NoGoldDialog _noGoldDialog;
+    [SerializeField] private SkillSelectPopup _selectPopup;
+
+    /// <summary>
+    /// Opens the popup for this button's skill.
+    /// </summary>
+    public void OnClick()
+    {
+        _selectPopup.gameObject.SetActive(true);
+        _selectPopup.SetData(this, card.attachedSkill, card);
+    }
 
     public void OnInfo()
     {

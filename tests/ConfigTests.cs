@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using PunTeams;
 using UnityEngine;
 using UnityEngine.UI;
@@ -21,6 +22,7 @@ public class ConfigTests
     {
         Managers();
         GameDatabase.HasLoaded = false;
+        HeroInventory.Instance().gold = 0;
         var hero = Hero(Team.red, 1);
         Assert.Equal(100, hero.MaxHealth);
         var login = Make("Login");
@@ -32,6 +34,8 @@ public class ConfigTests
         Assert.True(LoginSceneController.Instance.isVersionCompatible);
         Assert.Equal(120, hero.MaxHealth);
         Assert.Equal("1500", GameDatabase.GetGameData("NEXUS_HEALTH"));
+        Assert.Equal(1500, HeroInventory.Instance().gold);
+        Assert.Equal(new[] { "Leather Vest" }, HeroInventory.Instance().GetAllHeroCards(1).Weapons.Select(i => i.gameData.itemName));
     }
 
     [Fact]
@@ -43,6 +47,8 @@ public class ConfigTests
         GameDatabase.UpdateGameDataFromLogin();
         Assert.Equal("No such path: /missing/game/configs/all", text.text);
         Assert.Equal(Color.red, text.color);
+        GameDatabase.UpdatePlayerDataFromLogin();
+        Assert.Equal("No such path: /missing/player/data", text.text);
 
         Environment.SetEnvironmentVariable("GAME_BACKEND_URL", "http://localhost:1/");
         GameDatabase.UpdateGameDataFromLogin();

@@ -57,6 +57,60 @@ public class HeroScreenTests
         Assert.Equal(2, equipped.GetEquipSkills().Length);
     }
 
+    static UIHeroInventory LoadedInventory()
+    {
+        Managers();
+        HeroData.Instance.classId = 0;
+        Make("EventSystem").AddComponent<EventSystem>().gameObject.SetActive(true);
+        var inventory = Make("Inventory").AddComponent<UIHeroInventory>().Wire();
+        foreach (var button in Field<UIItemButton[]>(inventory, "_itemButtons")) Field<ItemSelectPopup>(button.Wire(), "_selectPopup").Wire();
+        foreach (var button in Field<UISkillButton[]>(inventory, "_skillButtons")) Field<SkillSelectPopup>(button.Wire(), "_selectPopup").Wire();
+        inventory.gameObject.SetActive(true);
+        return inventory;
+    }
+
+    [Fact]
+    public void InventoryButtonsGetTheLoadedCardsAndOpenTheirPopups()
+    {
+        var inventory = LoadedInventory();
+        var items = Field<UIItemButton[]>(inventory, "_itemButtons");
+        var skills = Field<UISkillButton[]>(inventory, "_skillButtons");
+        Assert.Equal(1500, HeroInventory.Instance().gold);
+        Assert.Equal(new[] { "Iron Axe", "Leather Vest" }, items.Where(b => b.gameObject.activeSelf).Select(b => b.card.cardName));
+        Assert.Equal(new[] { 201, 203, 204 }, skills.Where(b => b.gameObject.activeSelf).Select(b => b.card.attachedSkill.skillData.id));
+
+        items[0].OnClick();
+        var itemPopup = Field<ItemSelectPopup>(items[0], "_selectPopup");
+        Assert.True(itemPopup.gameObject.activeSelf);
+        Assert.Same(items[0].card.attachedItem, itemPopup.item);
+        skills[1].OnClick();
+        var skillPopup = Field<SkillSelectPopup>(skills[1], "_selectPopup");
+        Assert.True(skillPopup.gameObject.activeSelf);
+        Assert.Same(skills[1].card, skillPopup._card);
+    }
+
+    [Fact]
+    public void UpgradesAndEquipsKeepTheWornCardsInStep()
+    {
+        var inventory = LoadedInventory();
+        var items = Field<UIItemButton[]>(inventory, "_itemButtons");
+        var axe = items[0].card;
+        Assert.True(HeroInventory.Instance().UpgradeItem(axe.attachedItem));
+        Assert.Equal(102, HeroInventory.Instance().EquippedItems.Single().gameData.itemId);
+        Assert.Same(axe.attachedItem, HeroInventory.Instance().GetAllHeroCards(0).Weapons[0]);
+        items[0].OnClick();
+        Assert.Same(UIHeroInventory.Instance.levelButtonSprites[2], Field<Image>(Field<ItemSelectPopup>(items[0], "_selectPopup"), "levelImage").sprite);
+
+        items[1].OnEquip(true, false);
+        Assert.Same(axe, HeroInventory.Instance().GetEquipCards(0).WepCard);
+        Assert.Equal(2, HeroInventory.Instance().EquippedItems.Length);
+
+        var skill = Field<UISkillButton[]>(inventory, "_skillButtons")[0];
+        skill.OnPurchase();
+        Assert.Equal(2, skill.card.level);
+        Assert.Equal(0, skill.card.count);
+    }
+
     [Fact]
     public void ItemPopupShowsTheCardAndUpgradesOnlyWithGold()
     {

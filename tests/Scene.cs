@@ -54,12 +54,13 @@ static class Scene
 
     public static T Find<T>(string name) where T : Component => Object.FindObjectsOfType<T>().First(c => c.name == name);
 
-    /// <summary>A fresh scene with the match's managers, the config loaded from the backend stand-in.</summary>
+    /// <summary>A fresh scene with the match's managers, the config and the player's data loaded from the backend stand-in.</summary>
     public static GameObject Managers()
     {
         Host.Reset();
         Environment.SetEnvironmentVariable("GAME_BACKEND_URL", Backend.Url);
         GameDatabase.UpdateGameDataFromLogin();
+        GameDatabase.UpdatePlayerDataFromLogin();
         var managers = Make("Managers");
         managers.AddComponent<GameManager>();
         managers.AddComponent<AIPlayerManager>();

@@ -1,6 +1,6 @@
 // Stand-in for the game backend: not the real server. A small HTTP server on localhost that serves the
-// game config from configs.json beside the program and answers any other path with a 404 and an
-// errorMessage body.
+// game config from configs.json and the player's gold and cards from player.json, beside the program,
+// and answers any other path with a 404 and an errorMessage body.
 using System;
 using System.IO;
 using System.Net;
@@ -36,15 +36,16 @@ namespace GameBackend
                 HttpListenerContext context;
                 try { context = listener.GetContext(); }
                 catch (Exception) { return; }
-                string body;
-                if (context.Request.Url.AbsolutePath == "/game/configs/all")
+                string body, path = context.Request.Url.AbsolutePath;
+                string file = path == "/game/configs/all" ? "configs.json" : path == "/player/data" ? "player.json" : null;
+                if (file != null)
                 {
-                    body = File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "GameBackend", "configs.json"));
+                    body = File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "GameBackend", file));
                 }
                 else
                 {
                     context.Response.StatusCode = 404;
-                    body = "{\"errorMessage\":\"No such path: " + context.Request.Url.AbsolutePath + "\"}";
+                    body = "{\"errorMessage\":\"No such path: " + path + "\"}";
                 }
                 byte[] bytes = Encoding.UTF8.GetBytes(body);
                 context.Response.ContentType = "application/json";
