@@ -1,5 +1,6 @@
-// The host's part that Unity plays for the game: it builds the start-up scene and one small match from
-// the game's own classes, loads the config from the backend stand-in, and runs a minute of the match.
+// The host's part that Unity plays for the game: it builds the start-up scene, the login scene and one
+// small match from the game's own classes, starts the match, presses the ultimate button once the bar is
+// full, and ends the match as the game's server would.
 using System;
 using Firebase.Database;
 using GameBackend;
@@ -61,6 +62,15 @@ static class Program
         Host.Step();
         Console.WriteLine("Start-up scene loads: " + SceneManager.GetActiveScene().name);
 
+        // The login scene's controller loads the config and then the player's data from the backend on its
+        // first frame.
+        var login = Make("Login");
+        login.AddComponent<LoginSceneController>();
+        login.SetActive(true);
+        Host.Step();
+        Console.WriteLine("Config loaded: " + GameDatabase.HasLoaded + ", version compatible: " + LoginSceneController.Instance.isVersionCompatible
+            + ", gold " + HeroInventory.Instance().gold + ", equipped skills " + HeroInventory.Instance().GetEquipCards(HeroData.Instance.classId).SkillCards.Count);
+
         // Managers.
         var managers = Make("Managers");
         managers.AddComponent<GameManager>();
@@ -71,7 +81,6 @@ static class Program
         managers.AddComponent<TelegraphManager>();
         managers.AddComponent<UnityMainThreadDispatcher>();
         managers.AddComponent<UILobbyController>();
-        managers.AddComponent<LoginSceneController>();
         managers.AddComponent<UIInGameAnnouncement>().Set("_text", Ui<TextMeshProUGUI>("Announcement"));
         var minion = Make("Minion");
         minion.layer = LayerMask.NameToLayer("Minion");
@@ -81,6 +90,15 @@ static class Program
         var ui = managers.AddComponent<UIManager>().Set("buttons", new GameObject[0]).Set("joysticks", new GameObject[0]);
         ui.ultimateButton = Make("UltimateButton").AddComponent<UltimateButton>().Set("_fill", Ui<Image>("UltimateFill"));
         ui.ultimateButton.gameObject.SetActive(true);
+        var roundEnd = Make("Round End").AddComponent<RoundEndScreen>();
+        roundEnd.mainUICanvas = new GameObject("Match UI");
+        roundEnd.cameraAnimator = roundEnd.gameObject.AddComponent<Animator>();
+        roundEnd.canvasAnimator = new GameObject("Podium UI").AddComponent<Animator>();
+        roundEnd.capitolHeroPositions = new[] { new GameObject("Red Podium 1").transform, new GameObject("Red Podium 2").transform };
+        roundEnd.wildlingHeroPositions = new[] { new GameObject("Blue Podium 1").transform, new GameObject("Blue Podium 2").transform };
+        roundEnd.playerOneName = Ui<TextMeshProUGUI>("First Place");
+        roundEnd.playerTwoName = Ui<TextMeshProUGUI>("Second Place");
+        managers.GetComponent<GameManager>().roundEndScreen = roundEnd;
         managers.AddComponent<FirebaseGW>();
         managers.SetActive(true);
         FirebaseDatabase.DefaultInstance.GetReference("time")
@@ -90,6 +108,9 @@ static class Program
         var red = MakeHero("Red Barbarian", Team.red, 1, new Vector3(0, 0, 1));
         var blue = MakeHero("Blue Barbarian", Team.blue, 2, new Vector3(-18, 0, 0));
         PhotonNetwork.player.SetTeam(Team.red);
+        red.gameObject.AddComponent<Bombardment>().Set("fxPrefab", new GameObject("Arrows")).skill = DatabaseContainer.Instance.SkillDB.GetAllUpgradeSkills(201)[0];
+        red.gameObject.AddComponent<CatapultFire>().Set("fireObject", new GameObject("Boulder")).Set("explosionPrefab", new GameObject("Blast"))
+            .skill = DatabaseContainer.Instance.SkillDB.GetAllUpgradeSkills(203)[0];
 
         var point = Make("Point A");
         var capturePoint = point.AddComponent<CapturePoint>()
@@ -117,19 +138,25 @@ static class Program
         potionSpawner.AddComponent<PhotonView>();
         potionSpawner.AddComponent<SphereCollider>().isTrigger = true;
         Make("Bottle", default, potionSpawner.transform).AddComponent<PotionSpinner>().gameObject.SetActive(true);
-        potionSpawner.AddComponent<HealthSpawner>();
+        potionSpawner.AddComponent<HealthSpawner>().Set("respawnTime", 10f).Set("healthRegenAmount", 40);
 
         foreach (var go in new[] { red.gameObject, blue.gameObject, point, redNexus.gameObject, blueNexus.gameObject, charge, crystalObject, potionSpawner })
             go.SetActive(true);
 
-        // The login scene's controller loads the config from the backend on its first frame; then the match.
-        Host.Step();
-        Console.WriteLine("Config loaded: " + GameDatabase.HasLoaded + ", version compatible: " + LoginSceneController.Instance.isVersionCompatible);
+        // The game's server starts the match; once the bar is full the player presses the ultimate button.
         GameManager.Instance.StartMatch();
-        Host.Run(60f);
-        GameManager.Instance.EndMatch();
-
-        Console.WriteLine("After a minute: red " + Team.red.GetTeamScore() + ", blue " + Team.blue.GetTeamScore()
+        while (!UltimateSkillManager.IsUltimateReady()) Host.Step();
+        ui.ultimateButton.OnClick();
+        UltimateSkill ultimate = UltimateSkillManager.GetUltimateSkills().Find(u => u.IsUsed());
+        Console.WriteLine("Ultimate used after " + Time.time.ToString("0") + " s: skill " + ultimate.SkillID + ", bar now " + UltimateSkillManager.FillAmount.ToString("0.00"));
+        Host.Run(10f);
+        Console.WriteLine("Scores: red " + Team.red.GetTeamScore() + ", blue " + Team.blue.GetTeamScore()
             + " (red holds " + Team.red.GetTeamScoreCPHold() + " point, blue hero health " + blue.CurrentHealth + ")");
+
+        // The game's server ends the match; the round end shows the winners on their podium.
+        GameManager.Instance.EndMatch();
+        var podium = roundEnd.cameraAnimator.GetCurrentAnimatorStateInfo(0);
+        Console.WriteLine("Round end: " + (podium.IsName("PodiumCameraAnimation") ? "red" : podium.IsName("PodiumWildlingCameraAnimation") ? "blue" : "no")
+            + " team wins, first place " + roundEnd.playerOneName.text);
     }
 }

@@ -192,19 +192,41 @@ public class MatchTests
         Assert.Equal(115, hero.CurrentHealth);
     }
 
+    static Hero WithBombardment(Hero hero)
+    {
+        hero.gameObject.AddComponent<Bombardment>().Set("fxPrefab", new GameObject("Arrows")).skill = DatabaseContainer.Instance.SkillDB.GetAllUpgradeSkills(201)[0];
+        return hero;
+    }
+
     [Fact]
-    public void KillsCountTowardsStreaksWhichEndWithTheMatch()
+    public void LocalHerosKillsUseItsFirstStreakAndItsDeathEndsTheStreak()
     {
         Managers();
-        var red = Hero(Team.red, 1);
-        var blue = Hero(Team.blue, 2, bot: true);
+        var red = WithBombardment(Hero(Team.red, 1, new Vector3(5, 0, 0)));
+        Hero first = Hero(Team.blue, 2, bot: true), second = Hero(Team.blue, 3, bot: true);
         Host.Step();
         GameManager.Instance.StartMatch();
-        KillstreakManager.SetupKillstreaks(new[] { 11, 12, 13 });
 
-        blue.RequestHit(500, 0, red.playerID);
+        first.RequestHit(500, 0, red.playerID);
         Assert.Equal(1, red.kills);
         Assert.Equal(1, GameManager.Instance.killstreakCount);
+        Assert.Null(red.ActiveCastInstance);
+        second.RequestHit(500, 0, red.playerID);
+        Assert.Equal(203, KillstreakManager.GetCurrentKillstreak(2).SkillID);
+        Assert.Equal(red.transform.position, Find<Projector>("Telegraph").transform.position);
+
+        red.RequestHit(500, 0, 0);
+        Assert.Equal(0, GameManager.Instance.killstreakCount);
+        Assert.Equal(201, KillstreakManager.GetCurrentKillstreak(0).SkillID);
+    }
+
+    [Fact]
+    public void StreaksAreUsedOnlyAtTheirCountAndEndWithTheMatch()
+    {
+        Managers();
+        GameManager.Instance.StartMatch();
+        KillstreakManager.SetupKillstreaks(new[] { 11, 12, 13 });
+        GameManager.Instance.killstreakCount = 1;
         var streak = KillstreakManager.GetCurrentKillstreak(1);
         Assert.Equal(11, streak.SkillID);
         streak.Use(1);
@@ -222,10 +244,10 @@ public class MatchTests
     }
 
     [Fact]
-    public void UltimateFillsDuringTheMatchAndIsReadyOnlyWhenFull()
+    public void UltimateFillsDuringTheMatchAndAPressWhenFullCastsTheLocalHerosFirstClassSkill()
     {
         Managers();
-        UltimateSkillManager.SetupUltimateSkills(new[] { 21, 22 });
+        var hero = WithBombardment(Hero(Team.red, 1, new Vector3(5, 0, 0)));
         UltimateSkillManager.ResetUltimates();
         GameManager.Instance.StartMatch();
         Host.Run(10f);
@@ -233,43 +255,53 @@ public class MatchTests
         Assert.Null(UltimateSkillManager.GetCurrentUltimateSkill());
 
         UltimateSkillManager.FillUltimate(0.8f);
-        Assert.Equal(21, UltimateSkillManager.GetCurrentUltimateSkill().SkillID);
+        Assert.Equal(201, UltimateSkillManager.GetCurrentUltimateSkill().SkillID);
         Assert.False(UltimateSkillManager.IsUltimateReady());
+        UIManager.Instance.ultimateButton.OnClick();
+        Assert.Null(hero.ActiveCastInstance);
         UltimateSkillManager.FillUltimate(5f);
         Assert.Equal(1f, UltimateSkillManager.FillAmount);
         Assert.True(UltimateSkillManager.IsUltimateReady());
+        UIManager.Instance.ultimateButton.OnClick();
+        Assert.Equal(0f, UltimateSkillManager.FillAmount);
+        Assert.Equal(new[] { true, false }, UltimateSkillManager.GetUltimateSkills().Select(u => u.IsUsed()));
+        Assert.Equal(203, UltimateSkillManager.GetUltimateSkills()[1].SkillID);
+        Assert.Equal(hero.transform.position, Find<Projector>("Telegraph").transform.position);
 
+        UltimateSkillManager.FillUltimate(0.5f);
         GameManager.Instance.EndMatch();
         Assert.Equal(0f, UltimateSkillManager.FillAmount);
+        Assert.False(UltimateSkillManager.GetUltimateSkills()[0].IsUsed());
     }
 
     [Fact]
-    public void RoundEndPutsTheWinnersOnTheirPodiumAndResetUndoesIt()
+    public void MatchEndShowsTheHigherScoringTeamsTopKillersAndResetUndoesIt()
     {
         Managers();
-        var hero = Hero(Team.blue, 1);
-        var go = Make("Round End");
-        var screen = go.AddComponent<RoundEndScreen>();
-        screen.mainUICanvas = new GameObject("Match UI");
-        screen.cameraAnimator = go.AddComponent<Animator>();
-        screen.canvasAnimator = new GameObject("Canvas").AddComponent<Animator>();
-        screen.capitolHeroPositions = new[] { new GameObject("R1").transform, new GameObject("R2").transform };
-        screen.wildlingHeroPositions = new[] { new GameObject("B1").transform, new GameObject("B2").transform };
+        var red = Hero(Team.red, 1);
+        Hero few = Hero(Team.blue, 2, bot: true), most = Hero(Team.blue, 3, bot: true);
+        Hero(Team.blue, 4, bot: true);
+        few.kills = 1;
+        most.kills = 3;
+        var screen = GameManager.Instance.roundEndScreen;
         screen.wildlingHeroPositions[0].position = new Vector3(3, 1, 2);
-        screen.playerOneName = Ui<TMPro.TextMeshProUGUI>("One");
-        screen.playerTwoName = Ui<TMPro.TextMeshProUGUI>("Two");
+        GameManager.Instance.StartMatch();
+        GameManager.Instance.EndMatch();
+        Assert.Equal("", screen.playerOneName.text);
 
-        screen.PlayWinScreen(true, Team.blue, hero.transform, null);
-        Assert.Equal(new Vector3(3, 1, 2), hero.transform.position);
-        Assert.Equal("blue 1", screen.playerOneName.text);
+        Team.blue.AddTeamScore(5);
+        GameManager.Instance.EndMatch();
+        Assert.Equal(new Vector3(3, 1, 2), most.transform.position);
+        Assert.Equal("blue 3", screen.playerOneName.text);
+        Assert.Equal("blue 2", screen.playerTwoName.text);
         Assert.True(screen.cameraAnimator.GetCurrentAnimatorStateInfo(0).IsName("PodiumWildlingCameraAnimation"));
         Assert.False(screen.mainUICanvas.activeSelf);
-        Assert.False(hero.ssPanel.ShowOnCanvas.gameObject.activeSelf);
+        Assert.False(red.ssPanel.ShowOnCanvas.gameObject.activeSelf);
 
         screen.Reset();
         Assert.True(screen.mainUICanvas.activeSelf);
-        Assert.False(go.activeSelf);
-        Assert.True(hero.ssPanel.ShowOnCanvas.gameObject.activeSelf);
+        Assert.False(screen.gameObject.activeSelf);
+        Assert.True(red.ssPanel.ShowOnCanvas.gameObject.activeSelf);
     }
 
     [Fact]

@@ -62,7 +62,7 @@ static class Scene
         GameDatabase.UpdateGameDataFromLogin();
         GameDatabase.UpdatePlayerDataFromLogin();
         var managers = Make("Managers");
-        managers.AddComponent<GameManager>();
+        var game = managers.AddComponent<GameManager>();
         managers.AddComponent<AIPlayerManager>();
         managers.AddComponent<GameTypeManager>().GameType = GameType.OMT;
         managers.AddComponent<WaypointMap>();
@@ -71,6 +71,14 @@ static class Scene
         managers.AddComponent<UIInGameAnnouncement>().Set("_text", Ui<TextMeshProUGUI>("Announcement"));
         var ui = managers.AddComponent<UIManager>().Set("buttons", new[] { new GameObject("Attack") }).Set("joysticks", new[] { new GameObject("Move") });
         ui.ultimateButton = new GameObject("Ultimate").AddComponent<UltimateButton>().Set("_fill", Ui<Image>("UltimateFill"));
+        var screen = game.roundEndScreen = Make("Round End").AddComponent<RoundEndScreen>();
+        screen.mainUICanvas = new GameObject("Match UI");
+        screen.cameraAnimator = screen.gameObject.AddComponent<Animator>();
+        screen.canvasAnimator = new GameObject("Canvas").AddComponent<Animator>();
+        screen.capitolHeroPositions = new[] { new GameObject("R1").transform, new GameObject("R2").transform };
+        screen.wildlingHeroPositions = new[] { new GameObject("B1").transform, new GameObject("B2").transform };
+        screen.playerOneName = Ui<TextMeshProUGUI>("One");
+        screen.playerTwoName = Ui<TextMeshProUGUI>("Two");
         managers.SetActive(true);
         return managers;
     }

@@ -26,6 +26,7 @@ public class SkillTests
         Host.Step();
 
         hero.CastSkill(catapult);
+        Assert.True(hero.characterAnimator.GetBool("Casting"));
         Assert.False(buttons.activeSelf);
         Assert.Equal("CatapultCamAnchor", camera.followTarget.name);
         EasyTouch.TouchDown(new Vector2(4, 7));
@@ -39,6 +40,7 @@ public class SkillTests
         Assert.Empty(Live("Boulder"));
         Assert.Same(hero.transform, camera.followTarget);
         Assert.True(buttons.activeSelf);
+        Assert.False(hero.characterAnimator.GetBool("Casting"));
         EasyTouch.TouchDown(new Vector2(1, 1));
         Host.Step();
         Assert.Empty(Live("Boulder"));
