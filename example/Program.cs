@@ -68,7 +68,7 @@ static class Program
         login.AddComponent<LoginSceneController>();
         login.SetActive(true);
         Host.Step();
-        Console.WriteLine("Config loaded: " + GameDatabase.HasLoaded + ", version compatible: " + LoginSceneController.Instance.isVersionCompatible
+        Console.WriteLine("Signed in as " + EraDB.GameDatabase.CurrentUserName + ", config loaded: " + GameDatabase.HasLoaded + ", version compatible: " + LoginSceneController.Instance.isVersionCompatible
             + ", gold " + HeroInventory.Instance().gold + ", equipped skills " + HeroInventory.Instance().GetEquipCards(HeroData.Instance.classId).SkillCards.Count);
 
         // Managers.

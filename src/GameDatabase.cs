@@ -112,6 +112,10 @@ public static class GameDatabase
                 return;
             }
             var player = JsonConvert.DeserializeObject<PlayerDataResponse>(resp.DataAsText);
+            EraDB.GameDatabase.CurrentUserID = player.id;
+            EraDB.GameDatabase.CurrentUserName = player.name;
+            EraDB.GameDatabase.CurrentToken = player.token;
+            FirebaseGW.AuthFirebase();
             HeroInventory.Instance().gold = player.gold;
             foreach (int heroId in player.cards.Select(c => c.heroBindId).Distinct())
             {

@@ -23,6 +23,8 @@ public class ConfigTests
         Managers();
         GameDatabase.HasLoaded = false;
         HeroInventory.Instance().gold = 0;
+        EraDB.GameDatabase.CurrentUserID = 0;
+        EraDB.GameDatabase.CurrentUserName = EraDB.GameDatabase.CurrentToken = null;
         var hero = Hero(Team.red, 1);
         Assert.Equal(100, hero.MaxHealth);
         var login = Make("Login");
@@ -35,6 +37,8 @@ public class ConfigTests
         Assert.Equal(120, hero.MaxHealth);
         Assert.Equal("1500", GameDatabase.GetGameData("NEXUS_HEALTH"));
         Assert.Equal(1500, HeroInventory.Instance().gold);
+        Assert.Equal((7, "Ana"), (EraDB.GameDatabase.CurrentUserID, EraDB.GameDatabase.CurrentUserName));
+        Assert.Equal("token-7", Firebase.Auth.FirebaseAuth.DefaultInstance.CurrentUser.UserId);
         Assert.Equal(new[] { "Leather Vest" }, HeroInventory.Instance().GetAllHeroCards(1).Weapons.Select(i => i.gameData.itemName));
     }
 
@@ -49,6 +53,7 @@ public class ConfigTests
         Assert.Equal(Color.red, text.color);
         GameDatabase.UpdatePlayerDataFromLogin();
         Assert.Equal("No such path: /missing/player/data", text.text);
+        Assert.Equal("Ana", EraDB.GameDatabase.CurrentUserName);
 
         Environment.SetEnvironmentVariable("GAME_BACKEND_URL", "http://localhost:1/");
         GameDatabase.UpdateGameDataFromLogin();
