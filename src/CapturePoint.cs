@@ -338,6 +338,7 @@ public class CapturePoint : Photon.MonoBehaviour
             // StopCoroutine with a string stops only coroutines started with the same string. That
             // is why both starts use the name.
             StopCoroutine("HoldContest");
+            activePoint = false;
         }
     }
 
@@ -345,6 +346,7 @@ public class CapturePoint : Photon.MonoBehaviour
     {
         print("------- CP Disabled!!");
         StopCoroutine("HoldContest");
+        activePoint = false;
     }
 
     /* Helper Functions     */

@@ -76,8 +76,11 @@ public class EquipCards {
 			return false;
 		}
 		// The card is looked up among all of this hero's cards by its attached skill; if none
-		// matches, null is still added and true returned.
+		// matches, nothing is added and false returned.
 		Card card = HeroInventory.Instance ().GetAllHeroCards (heroId).Cards.Find (skillCard => skillCard.attachedSkill == skill);
+		if (card == null) {
+			return false;
+		}
 		_skillCards.Add (card);
 		return true;
 	}

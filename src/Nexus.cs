@@ -195,8 +195,10 @@ public class Nexus : Character
         if(PhotonNetwork.isMasterClient)
         {
             // Ownership moves to the new master because Death acts only when photonView.isMine.
+            // Before the match, the attack loop is left to EnableOnMatchStart.
             photonView.RequestOwnership();
-            StartCoroutine(Attack());
+            if (GameManager.Instance.isMatchRunning)
+                StartCoroutine(Attack());
         }
     }
 }

@@ -54,6 +54,7 @@ public class HeroScreenTests
         Assert.False(equipped.AddEquipSkill(other));
         Assert.True(equipped.RemoveEquipSkill(bind));
         Assert.False(HeroInventory.Instance().IsSkillEquipped(bind));
+        Assert.False(equipped.AddEquipSkill(new Skill()));
         Assert.Equal(2, equipped.GetEquipSkills().Length);
     }
 

@@ -64,6 +64,13 @@ public class MatchTests
         Host.Run(4f);
         Assert.Equal(0f, point.ControlPercent);
         Assert.Equal(6, Team.red.GetTeamScore());
+
+        // The point ticks again in the next match, once the podium is left.
+        GameManager.Instance.EndMatch();
+        red.transform.position = new Vector3(30, 0, 0);
+        GameManager.Instance.StartMatch();
+        Host.Run(1.5f);
+        Assert.Equal(Team.blue, point.DominatingTeam);
     }
 
     [Fact]
@@ -80,6 +87,10 @@ public class MatchTests
         var friend = Hero(Team.blue, 2, new Vector3(16, 0, 0), bot: true);
         var far = Hero(Team.red, 3, new Vector3(40, 0, 0), bot: true);
         Host.Step();
+        // The master role comes to this client before the match: the nexus waits for the start.
+        Host.SendMessage(go, "OnMasterClientSwitched");
+        Host.Run(3f);
+        Assert.Equal(120, enemy.CurrentHealth);
         GameManager.Instance.StartMatch();
 
         Host.Run(3f);
