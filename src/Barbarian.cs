@@ -74,7 +74,7 @@ public class Barbarian : MeleeHero
         }
         else
         {
-            return SoundManager.Sounds.WarriorKill1;
+            return SoundManager.Sounds.WarriorKill2;
         }
     }
 

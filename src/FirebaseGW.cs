@@ -515,7 +515,7 @@ public class FirebaseGW : MonoBehaviour
 		}
 
 		// The whole party node is overwritten with the local copy minus that player. The local
-		// reset waits until the write completes.
+		// reset waits until the write completes, then runs on the main thread.
 		PartyManager.currentParty.players.RemoveAll((PartyPlayer plr) => { return plr.id == uid; });
 		string request = JsonConvert.SerializeObject(PartyManager.currentParty);
 		Debug.Log("REMOVE PLR REQUEST: " + request);
@@ -523,11 +523,14 @@ public class FirebaseGW : MonoBehaviour
 		{
 			if (uid == EraDB.GameDatabase.CurrentUserID)
 			{
-				ResetParty();
-				if (myMMC != null)
+				UnityMainThreadDispatcher.Instance().Enqueue(ExtensionMethods.DoAfterSeconds(0f, () =>
 				{
-					ResetMMC();
-				}
+					ResetParty();
+					if (myMMC != null)
+					{
+						ResetMMC();
+					}
+				}));
 			}
 		});
 	}

@@ -35,11 +35,12 @@ public static class GameDatabase
     public static bool IsCompatible(string myVersion, string otherVersion)
     {
         string groups = GetGameData("COMPATIBILITY_GROUPS");
-        // Both versions must appear as substrings of the same '_'-separated group.
+        // Both versions must be listed in the same '_'-separated group of ','-separated versions.
         string[] compat = groups.Split('_');
         foreach (var s in compat)
         {
-            if (s.Contains(myVersion) && s.Contains(otherVersion))
+            string[] versions = s.Split(',');
+            if (versions.Contains(myVersion) && versions.Contains(otherVersion))
             {
                 return true;
             }
@@ -76,7 +77,7 @@ public static class GameDatabase
                 else
                 {
                     var error = JsonConvert.DeserializeObject<ErrorResponse>(resp.DataAsText);
-                    if (!string.IsNullOrEmpty(error.errorMessage))
+                    if (error != null && !string.IsNullOrEmpty(error.errorMessage))
                     {
                         string errorMessage = error.errorMessage;
                         Debug.Log("Get All Game Data Failed! " + errorMessage);
@@ -104,7 +105,7 @@ public static class GameDatabase
         {
             if (req.Exception != null || resp.Message != "OK")
             {
-                string errorMessage = req.Exception != null ? req.Exception.Message : JsonConvert.DeserializeObject<ErrorResponse>(resp.DataAsText).errorMessage;
+                string errorMessage = req.Exception != null ? req.Exception.Message : JsonConvert.DeserializeObject<ErrorResponse>(resp.DataAsText)?.errorMessage;
                 if (!string.IsNullOrEmpty(errorMessage))
                 {
                     UINotification.Add(errorMessage, Color.red);

@@ -7,6 +7,7 @@ public class SoundManager : MonoBehaviour
         WarriorDeath1,
         WarriorDeath2,
         WarriorKill1,
+        WarriorKill2,
         WarriorMovement1,
         WarriorMovement2,
         WarriorTaunt1,

@@ -139,7 +139,7 @@ public class LobbyTests
         FirebaseGW.RemovePlayer(7);
         Assert.Single(PartyManager.currentParty.players);
         PartyManager.Instance.LeavePartyEvent().MoveNext();
-        Assert.True(SpinWait.SpinUntil(() => PartyManager.currentParty == null && PartyManager.currentMmc == null, 2000));
+        Assert.True(SpinWait.SpinUntil(() => { Host.Step(); return PartyManager.currentParty == null && PartyManager.currentMmc == null; }, 2000));
         Assert.Null(FirebaseGW.myParty);
     }
 }
