@@ -80,8 +80,8 @@ public class Barbarian : MeleeHero
 
     private SoundManager.Sounds GetRandomMoveSpeech()
     {
-        // new int() is 0, so this yields 0 to 3, each line with a one-in-four chance.
-        var randomSpeech = UnityEngine.Random.Range(new int(), 4);
+        // Yields 0 to 3, each line with a one-in-four chance.
+        var randomSpeech = UnityEngine.Random.Range(0, 4);
 
         if (randomSpeech == 0)
         {

@@ -1,7 +1,4 @@
 using System.Collections;
-#pragma warning disable
-using ExitGames.Client.Photon;
-#pragma warning restore
 using UnityEngine;
 
 public class CatapultFire : SkillComponent
@@ -60,7 +57,7 @@ public class CatapultFire : SkillComponent
         // Each tap yields one drop; the ammo and fired fields are never checked, so tap count is
         // unlimited within the window.
         Vector3 impactZone = gesture.GetWorldPositionOnPlane(gesture.position, touchAmount);
-        GameObject projectileObject = Instantiate(fireObject, impactZone + spawnOffset, Quaternion.identity) as GameObject;
+        GameObject projectileObject = Instantiate(fireObject, impactZone + spawnOffset, Quaternion.identity);
         float tTime = 0;
         // tTime grows by deltaTime/FlyTime per frame; with FlyTime 1 at 60 fps it reaches 1 after
         // about 60 frames.

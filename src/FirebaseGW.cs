@@ -890,7 +890,7 @@ public class FirebaseGW : MonoBehaviour
 				raw.Add("redTeam", new List<Party>());
 			}
 
-			PartyManager.Instance.AddOrUpdateMMC(e.Snapshot.Value as Dictionary<string, object>);
+			PartyManager.Instance.AddOrUpdateMMC(raw);
 		}
 		catch (Exception error)
 		{

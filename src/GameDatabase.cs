@@ -89,8 +89,7 @@ public static class GameDatabase
             {
                 if(!string.IsNullOrEmpty(req.Exception.Message))
                 {
-                    var errorMessage = req.Exception.Message;
-                    UINotification.Add(errorMessage, Color.red);
+                    UINotification.Add(req.Exception.Message, Color.red);
                 }
             }
         });

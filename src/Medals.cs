@@ -90,39 +90,39 @@ public class Medals : MonoBehaviour
         // read.
         if (medals > LEAGUE_MIN_VALUES[8])
         {
-            leagueType = global::LeagueType.ONYX;
+            leagueType = LeagueType.ONYX;
         }
         else if (medals > LEAGUE_MIN_VALUES[7])
         {
-            leagueType = global::LeagueType.MYSTIC;
+            leagueType = LeagueType.MYSTIC;
         }
         else if (medals > LEAGUE_MIN_VALUES[6])
         {
-            leagueType = global::LeagueType.DIAMOND;
+            leagueType = LeagueType.DIAMOND;
         }
         else if (medals > LEAGUE_MIN_VALUES[5])
         {
-            leagueType = global::LeagueType.RUBY;
+            leagueType = LeagueType.RUBY;
         }
         else if (medals > LEAGUE_MIN_VALUES[4])
         {
-            leagueType = global::LeagueType.EMERALD;
+            leagueType = LeagueType.EMERALD;
         }
         else if (medals > LEAGUE_MIN_VALUES[3])
         {
-            leagueType = global::LeagueType.SAPPHIRE;
+            leagueType = LeagueType.SAPPHIRE;
         }
         else if (medals > LEAGUE_MIN_VALUES[2])
         {
-            leagueType = global::LeagueType.GOLD;
+            leagueType = LeagueType.GOLD;
         }
         else if (medals > LEAGUE_MIN_VALUES[1])
         {
-            leagueType = global::LeagueType.SILVER;
+            leagueType = LeagueType.SILVER;
         }
         else
         {
-            leagueType = global::LeagueType.BRONZE;
+            leagueType = LeagueType.BRONZE;
         }
 
         _leagueText.text = TranslationEngine.Instance.Trans[LEAGUE_STRINGS[(int)_leagueType]];

@@ -85,7 +85,7 @@ public class UIItemUpgradeDetails : MonoBehaviour
         _itemSpeedBonus.gameObject.SetActive(false);
         _itemSkillBindBonus.gameObject.SetActive(false);
 
-        float diff = (nextDamage) - currentDamage;
+        float diff = nextDamage - currentDamage;
         // Differences within 0.001 either way count as equal and show no marker, which absorbs
         // float noise after rounding.
         if (diff < -0.001 || diff > 0.001)
@@ -103,7 +103,7 @@ public class UIItemUpgradeDetails : MonoBehaviour
             }
         }
 
-        diff = (nextArmour) - currentArmour;
+        diff = nextArmour - currentArmour;
         if (diff < -0.001 || diff > 0.001)
         {
             _itemDefenseBonus.gameObject.SetActive(true);
@@ -138,7 +138,7 @@ public class UIItemUpgradeDetails : MonoBehaviour
 
         // The int difference is stored in the float diff; counts are whole, so an exact zero test
         // is enough.
-        diff = (nextSkillBindCount)-currentSkillBindCount;
+        diff = nextSkillBindCount - currentSkillBindCount;
         if (diff != 0)
         {
             _itemSkillBindBonus.gameObject.SetActive(true);
