@@ -16,11 +16,11 @@ public class AutoHealthRegenerator : MonoBehaviour {
 		// running.
 		if (!healing && myHero.CurrentHealth < 20) {
 
-			StartCoroutine (HealBackToFullHeath());
+			StartCoroutine (HealBackToFullHealth());
 		}
 	}
 
-	IEnumerator HealBackToFullHeath () {
+	IEnumerator HealBackToFullHealth () {
 		healing = true;
 		// Heals 20 every half second until health reaches 100, so from 10 health it takes five
 		// steps.

@@ -47,7 +47,7 @@ public class GameSaveState
         }
     }
 
-    public Quaternion PlayerRoatation
+    public Quaternion PlayerRotation
     {
         get
         {
